@@ -24,15 +24,14 @@ namespace DXApplication2
             Spire.Presentation.Presentation ppt = new Spire.Presentation.Presentation();
             //移除默认幻灯片
             ppt.Slides.RemoveAt(0);
-            // ppt.Slides[i] matches slide i only while no earlier entry of imageList is null,
-            // because a null entry appends no slide. CJName, PageSize and every per-slide list are
-            // read at the same index i.
+            // A null entry of imageList appends no slide, so each pass works on the slide it
+            // appended. CJName, PageSize and every per-slide list are read at the same index i.
             for (int i = 0; i < imageList.Count; i++)
             {
                 if (imageList[i] != null)
                 {
                     //添加空白幻灯片
-                    ppt.Slides.Append();
+                    Spire.Presentation.ISlide slide = ppt.Slides.Append();
                     // SlideSize belongs to the whole presentation, so each pass overwrites it and
                     // the last non-null page decides the size of every slide. The background
                     // rectangle still uses the size current on its own pass.
@@ -41,12 +40,12 @@ namespace DXApplication2
                     RectangleF imageRec_bg = new RectangleF(0, 0, ppt.SlideSize.Size.Width, ppt.SlideSize.Size.Height);
                     // The background is appended first so it is Shapes[0] and lies beneath the
                     // title, captions and pictures; the next line relies on that index.
-                    ppt.Slides[i].Shapes.AppendEmbedImage(Spire.Presentation.ShapeType.Rectangle, Image_bg, imageRec_bg).Dispose();
-                    ppt.Slides[i].Shapes[0].Line.FillFormat.SolidFillColor.Color = Color.FloralWhite;
+                    slide.Shapes.AppendEmbedImage(Spire.Presentation.ShapeType.Rectangle, Image_bg, imageRec_bg).Dispose();
+                    slide.Shapes[0].Line.FillFormat.SolidFillColor.Color = Color.FloralWhite;
                     // Title box 100 wide, centred near the top: on a 960-wide slide it starts at x
                     // = 430.
                     RectangleF CJ_rec = new RectangleF((ppt.SlideSize.Size.Width / 2) - 50, 2, 100, 20);
-                    Spire.Presentation.IAutoShape CJshape = ppt.Slides[i].Shapes.AppendShape(Spire.Presentation.ShapeType.Rectangle, CJ_rec);
+                    Spire.Presentation.IAutoShape CJshape = slide.Shapes.AppendShape(Spire.Presentation.ShapeType.Rectangle, CJ_rec);
                     CJshape.ShapeStyle.LineColor.Color = Color.White;
                     CJshape.Fill.FillType = Spire.Presentation.Drawing.FillFormatType.None;
                     CJshape.AppendTextFrame(CJName[i]);
@@ -62,7 +61,7 @@ namespace DXApplication2
                     for (int j = 0; j < wz_content[i].Count; j++)
                     {
                         RectangleF imageRec = new RectangleF(wz_Point[i][j].X, wz_Point[i][j].Y, wz_Size[i][j].Width, wz_Size[i][j].Height);
-                        Spire.Presentation.IAutoShape shape = ppt.Slides[i].Shapes.AppendShape(Spire.Presentation.ShapeType.Rectangle, imageRec);
+                        Spire.Presentation.IAutoShape shape = slide.Shapes.AppendShape(Spire.Presentation.ShapeType.Rectangle, imageRec);
                         shape.ShapeStyle.LineColor.Color = Color.White;
                         shape.Fill.FillType = Spire.Presentation.Drawing.FillFormatType.None;
                         shape.AppendTextFrame(wz_content[i][j]);
@@ -121,7 +120,7 @@ namespace DXApplication2
                         RectangleF imageRec = new RectangleF(imagePoint[i][j].X, imagePoint[i][j].Y, img_width, img_height);
                         MemoryStream ms = new MemoryStream();
                         img.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
-                        Spire.Presentation.IEmbedImage im2 = ppt.Slides[i].Shapes.AppendEmbedImage(Spire.Presentation.ShapeType.Rectangle, ms, imageRec);
+                        Spire.Presentation.IEmbedImage im2 = slide.Shapes.AppendEmbedImage(Spire.Presentation.ShapeType.Rectangle, ms, imageRec);
                         im2.Line.FillType = Spire.Presentation.Drawing.FillFormatType.None;
                         im2.Rotation = imageAngle[i][j];
                         im2.Dispose();
@@ -156,7 +155,7 @@ namespace DXApplication2
             #region 定义第一行不消失的图片
             // This bitmap only supplies the column type. The constructor throws if the file is
             // missing under the system folder.
-            Image img1 = new Bitmap(Application.StartupPath + "\\system\\变形底图.jpg");
+            Image img1 = new Bitmap(Path.Combine(Application.StartupPath, "system", "变形底图.jpg"));
             float rotation = 1f;
             #endregion
             #region 定义表头
@@ -219,9 +218,8 @@ namespace DXApplication2
                                     row_img_cj["元素图片"] = null;
                                     row_img_cj["元素位置"] = new PointF(oShape.Left, oShape.Top);
                                     row_img_cj["元素尺寸"] = new SizeF(oShape.Width, oShape.Height);
-                                    // Text rows store the negated rotation, while picture rows
-                                    // store it unchanged, so readers of 元素角度 must check 元素类型.
-                                    row_img_cj["元素角度"] = -oShape.Rotation;
+                                    // Text rows store the rotation unchanged, as picture rows do.
+                                    row_img_cj["元素角度"] = oShape.Rotation;
                                     Font wz_Font = new Font(oShape.TextFrame.TextRange.Font.Name, oShape.TextFrame.TextRange.Font.Size);
                                     FontStyle fs = wz_Font.Style;
                                     if (oShape.TextFrame.TextRange.Font.Bold == Microsoft.Office.Core.MsoTriState.msoTrue)
@@ -239,8 +237,9 @@ namespace DXApplication2
                                     wz_Font = new Font(oShape.TextFrame.TextRange.Font.Name, oShape.TextFrame.TextRange.Font.Size, fs);
                                     row_img_cj["元素字体"] = wz_Font;
                                     int k = Convert.ToInt32(oShape.TextFrame.TextRange.Font.Color.RGB);//得到RGB的十进制显示
-                                    // Alpha is forced to 255, giving a fully opaque colour.
-                                    row_img_cj["元素颜色"] = Color.FromArgb(255, Color.FromArgb(k));
+                                    // RGB holds red in the low byte, as an OLE colour does. Alpha is
+                                    // forced to 255, giving a fully opaque colour.
+                                    row_img_cj["元素颜色"] = Color.FromArgb(255, ColorTranslator.FromOle(k));
                                     DT_Message.Rows.Add(row_img_cj);
                                 }
                                 else

@@ -30,8 +30,8 @@ namespace DXApplication2
                 int width = bmp.Width;
                 int height = bmp.Height;
                 int pix = 0;
-                // Locked as 32bpp ARGB, so each pixel is 4 bytes in B, G, R, A order. nOffset
-                // skips any padding past width·4 at the end of each row.
+                // Locked as 32bpp ARGB, so each pixel is 4 bytes in B, G, R, A order; only the three
+                // colour bytes change. nOffset skips any padding past width·4 at the end of each row.
                 BitmapData data = bmp.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
                 byte* p = (byte*)(void*)data.Scan0;
                 int nOffset = data.Stride - width * 4;
@@ -40,11 +40,10 @@ namespace DXApplication2
                     for (int x = 0; x < width; ++x)
                     {
                         //处理指定位置像素的亮度
-                        for (int i = 0; i < 4; ++i)
+                        for (int i = 0; i < 3; ++i)
                         {
-                            // Zero bytes are skipped, so black channels and fully transparent
-                            // pixels stay as they are. Alpha is shifted along with the colours,
-                            // e.g. with degree 40, 200 becomes 240 and 230 becomes 255.
+                            // Zero bytes are skipped, so black channels stay as they are, e.g.
+                            // with degree 40, 200 becomes 240 and 230 becomes 255.
                             if (p[i] != 0)
                             {
                                 pix = p[i] + degree;
@@ -93,7 +92,7 @@ namespace DXApplication2
                 double pixel = 0;
                 // The factor is ((100 + degree) / 100)². For degree 50 it is 2.25, so byte 200
                 // maps to about 290 and is clamped to 255, and byte 100 maps to 65. For degree
-                // -100 every nonzero byte becomes 127.
+                // -100 every nonzero colour byte becomes 127.
                 double contrast = (100 + degree) / 100.0;
                 contrast *= contrast;
                 int width = bmp.Width;
@@ -105,10 +104,10 @@ namespace DXApplication2
                 {
                     for (int x = 0; x < width; ++x)
                     {
-                        for (int i = 0; i < 4; ++i)
+                        for (int i = 0; i < 3; ++i)
                         {
-                            // As in KiLighten, zero bytes, including zero alpha, are left as they
-                            // are.
+                            // As in KiLighten, only the colour bytes change and zero bytes are
+                            // left as they are.
                             if (p[i] != 0)
                             {
                                 pixel = ((p[i] / 255.0 - 0.5) * contrast + 0.5) * 255;
