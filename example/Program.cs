@@ -72,7 +72,7 @@ public static class Program
         new SaveToPPT().SavePPT(0, new List<string> { "场景1", "场景2" }, new List<SizeF> { new SizeF(960, 540), new SizeF(960, 540) },
             Both<Image>(picture, adjusted["mosaic.png"]), Both(new Point(300, 150), new Point(500, 200)), Both(new Size(240, 160), new Size(120, 80)), Both(0f, 30f),
             Both("第一个场景", "第二个场景"), Both(new Font(FontFamily.GenericSansSerif, 24, FontStyle.Bold), new Font(FontFamily.GenericSansSerif, 18, FontStyle.Italic | FontStyle.Underline)),
-            Both(Color.Red, Color.DarkGreen), Both(new Point(40, 60), new Point(100, 300)), Both(new Size(300, 60), new Size(300, 60)), Both(0f, -20f),
+            Both(Color.Red, Color.DarkGreen), Both(new Point(40, 60), new Point(100, 300)), Both(new Size(300, 60), new Size(300, 60)), Both(0f, 20f),
             deck, "", false, false, false, background);
         Console.WriteLine("wrote " + deck);
         Console.WriteLine("wrote " + deck.Replace(".pptx", ".pdf"));

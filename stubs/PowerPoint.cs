@@ -24,14 +24,14 @@ namespace Microsoft.Office.Interop.PowerPoint
     public class Presentations
     {
         // The deck is only read, never shown or changed, so the flags make no difference here.
-        public Presentation Open2007(string FileName, MsoTriState ReadOnly, MsoTriState Untitled, MsoTriState WithWindow, MsoTriState OpenAndRepair)
+        public Presentation Open2007(string fileName, MsoTriState readOnly, MsoTriState untitled, MsoTriState withWindow, MsoTriState openAndRepair)
         {
-            return new Presentation(FileName);
+            return new Presentation(fileName);
         }
 
-        public Presentation Open(string FileName, MsoTriState ReadOnly, MsoTriState Untitled, MsoTriState WithWindow)
+        public Presentation Open(string fileName, MsoTriState readOnly, MsoTriState untitled, MsoTriState withWindow)
         {
-            return new Presentation(FileName);
+            return new Presentation(fileName);
         }
     }
 

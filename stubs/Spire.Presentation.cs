@@ -102,14 +102,16 @@ namespace Spire.Presentation
                 layout.AddPart(master);
                 ThemePart theme = master.AddNewPart<ThemePart>();
                 presentation.AddPart(theme);
+                // A plain theme: black and white, Calibri, solid fills and lines (three of each style).
                 string colours = string.Concat("dk1 lt1 dk2 lt2 accent1 accent2 accent3 accent4 accent5 accent6 hlink folHlink".Split(' ')
                     .Select(name => $"<a:{name}><a:srgbClr val=\"{(name.StartsWith("lt") ? "FFFFFF" : "000000")}\"/></a:{name}>"));
                 string font = "<a:latin typeface=\"Calibri\"/><a:ea typeface=\"\"/><a:cs typeface=\"\"/>";
                 string fill = "<a:solidFill><a:schemeClr val=\"phClr\"/></a:solidFill>";
+                string line = $"<a:ln>{fill}</a:ln>";
+                string effect = "<a:effectStyle><a:effectLst/></a:effectStyle>";
                 Write(theme, $"<a:theme{Namespaces} name=\"Office\"><a:themeElements><a:clrScheme name=\"Office\">{colours}</a:clrScheme>"
                     + $"<a:fontScheme name=\"Office\"><a:majorFont>{font}</a:majorFont><a:minorFont>{font}</a:minorFont></a:fontScheme><a:fmtScheme name=\"Office\">"
-                    + $"<a:fillStyleLst>{fill}{fill}{fill}</a:fillStyleLst><a:lnStyleLst>{string.Concat(Enumerable.Repeat($"<a:ln>{fill}</a:ln>", 3))}</a:lnStyleLst>"
-                    + $"<a:effectStyleLst>{string.Concat(Enumerable.Repeat("<a:effectStyle><a:effectLst/></a:effectStyle>", 3))}</a:effectStyleLst>"
+                    + $"<a:fillStyleLst>{fill}{fill}{fill}</a:fillStyleLst><a:lnStyleLst>{line}{line}{line}</a:lnStyleLst><a:effectStyleLst>{effect}{effect}{effect}</a:effectStyleLst>"
                     + $"<a:bgFillStyleLst>{fill}{fill}{fill}</a:bgFillStyleLst></a:fmtScheme></a:themeElements></a:theme>");
                 Write(layout, $"<p:sldLayout{Namespaces}><p:cSld><p:spTree>{EmptyGroup}</p:spTree></p:cSld></p:sldLayout>");
                 Write(master, $"<p:sldMaster{Namespaces}><p:cSld><p:spTree>{EmptyGroup}</p:spTree></p:cSld>"
@@ -125,52 +127,54 @@ namespace Spire.Presentation
                     int id = 1;
                     foreach (Shape shape in Slides[i].Shapes)
                     {
-                        id++;
-                        RectangleF frame = shape.Frame;
-                        string spPr = $"<a:xfrm rot=\"{(int)(((shape.Rotation % 360) + 360) % 360 * 60000)}\"><a:off x=\"{Emu(frame.X)}\" y=\"{Emu(frame.Y)}\"/><a:ext cx=\"{Emu(frame.Width)}\" cy=\"{Emu(frame.Height)}\"/></a:xfrm>"
-                            + "<a:prstGeom prst=\"rect\"><a:avLst/></a:prstGeom>" + (shape.Fill.FillType == FillFormatType.None ? "<a:noFill/>" : "")
-                            + (shape.Outline.IsEmpty ? "<a:ln><a:noFill/></a:ln>" : $"<a:ln><a:solidFill>{Rgb(shape.Outline)}</a:solidFill></a:ln>");
-                        if (shape.Picture != null)
-                        {
-                            ImagePart image = slide.AddImagePart(ImagePartType.Png);
-                            using (MemoryStream png = new MemoryStream())
-                            {
-                                shape.Picture.Save(png, ImageFormat.Png);
-                                png.Position = 0;
-                                image.FeedData(png);
-                            }
-                            tree.Append($"<p:pic><p:nvPicPr><p:cNvPr id=\"{id}\" name=\"Picture {id}\"/><p:cNvPicPr/><p:nvPr/></p:nvPicPr>"
-                                + $"<p:blipFill><a:blip r:embed=\"{slide.GetIdOfPart(image)}\"/><a:stretch><a:fillRect/></a:stretch></p:blipFill><p:spPr>{spPr}</p:spPr></p:pic>");
-                        }
-                        else
-                        {
-                            tree.Append($"<p:sp><p:nvSpPr><p:cNvPr id=\"{id}\" name=\"TextBox {id}\"/><p:cNvSpPr txBox=\"1\"/><p:nvPr/></p:nvSpPr><p:spPr>{spPr}</p:spPr>");
-                            if (shape.TextFrame != null)
-                            {
-                                tree.Append("<p:txBody><a:bodyPr wrap=\"square\"/><a:lstStyle/>");
-                                foreach (TextParagraph paragraph in shape.TextFrame.Paragraphs)
-                                {
-                                    tree.Append($"<a:p><a:pPr algn=\"{(paragraph.Alignment == TextAlignmentType.Center ? "ctr" : "l")}\"/>");
-                                    foreach (TextRange range in paragraph.TextRanges)
-                                    {
-                                        tree.Append($"<a:r><a:rPr lang=\"zh-CN\" sz=\"{(int)(range.FontHeight * 100)}\" b=\"{(range.IsBold == TriState.True ? 1 : 0)}\" i=\"{(range.IsItalic == TriState.True ? 1 : 0)}\""
-                                            + $" u=\"{(range.TextUnderlineType == TextUnderlineType.Dashed ? "dash" : "none")}\" strike=\"{(range.TextStrikethroughType == TextStrikethroughType.Single ? "sngStrike" : "noStrike")}\">"
-                                            + (range.Fill.FillType == FillFormatType.Solid ? $"<a:solidFill>{Rgb(range.Fill.SolidColor.Color)}</a:solidFill>" : "")
-                                            + (range.LatinFont == null ? "" : $"<a:latin typeface=\"{SecurityElement.Escape(range.LatinFont.FontName)}\"/>")
-                                            + $"</a:rPr><a:t>{SecurityElement.Escape(range.Text)}</a:t></a:r>");
-                                    }
-                                    tree.Append("</a:p>");
-                                }
-                                tree.Append("</p:txBody>");
-                            }
-                            tree.Append("</p:sp>");
-                        }
+                        tree.Append(ShapeXml(slide, shape, ++id));
                     }
                     Write(slide, $"<p:sld{Namespaces}><p:cSld><p:spTree>{tree}</p:spTree></p:cSld></p:sld>");
                 }
                 Write(presentation, $"<p:presentation{Namespaces}><p:sldMasterIdLst><p:sldMasterId id=\"2147483648\" r:id=\"{presentation.GetIdOfPart(master)}\"/></p:sldMasterIdLst>"
                     + $"<p:sldIdLst>{slideIds}</p:sldIdLst><p:sldSz cx=\"{Emu(SlideSize.Size.Width)}\" cy=\"{Emu(SlideSize.Size.Height)}\"/><p:notesSz cx=\"6858000\" cy=\"9144000\"/></p:presentation>");
             }
+        }
+
+        // A picture (p:pic, its image embedded) or a text box (p:sp), as placed, turned and outlined.
+        private static string ShapeXml(SlidePart slide, Shape shape, int id)
+        {
+            RectangleF frame = shape.Frame;
+            string spPr = $"<p:spPr><a:xfrm rot=\"{(int)(((shape.Rotation % 360) + 360) % 360 * 60000)}\"><a:off x=\"{Emu(frame.X)}\" y=\"{Emu(frame.Y)}\"/><a:ext cx=\"{Emu(frame.Width)}\" cy=\"{Emu(frame.Height)}\"/></a:xfrm>"
+                + "<a:prstGeom prst=\"rect\"><a:avLst/></a:prstGeom>" + (shape.Fill.FillType == FillFormatType.None ? "<a:noFill/>" : "")
+                + (shape.Outline.IsEmpty ? "<a:ln><a:noFill/></a:ln>" : $"<a:ln><a:solidFill>{Rgb(shape.Outline)}</a:solidFill></a:ln>") + "</p:spPr>";
+            if (shape.Picture != null)
+            {
+                ImagePart image = slide.AddImagePart(ImagePartType.Png);
+                using (MemoryStream png = new MemoryStream())
+                {
+                    shape.Picture.Save(png, ImageFormat.Png);
+                    png.Position = 0;
+                    image.FeedData(png);
+                }
+                return $"<p:pic><p:nvPicPr><p:cNvPr id=\"{id}\" name=\"Picture {id}\"/><p:cNvPicPr/><p:nvPr/></p:nvPicPr>"
+                    + $"<p:blipFill><a:blip r:embed=\"{slide.GetIdOfPart(image)}\"/><a:stretch><a:fillRect/></a:stretch></p:blipFill>{spPr}</p:pic>";
+            }
+            StringBuilder xml = new StringBuilder($"<p:sp><p:nvSpPr><p:cNvPr id=\"{id}\" name=\"TextBox {id}\"/><p:cNvSpPr txBox=\"1\"/><p:nvPr/></p:nvSpPr>{spPr}");
+            if (shape.TextFrame != null)
+            {
+                xml.Append("<p:txBody><a:bodyPr wrap=\"square\"/><a:lstStyle/>");
+                foreach (TextParagraph paragraph in shape.TextFrame.Paragraphs)
+                {
+                    xml.Append($"<a:p><a:pPr algn=\"{(paragraph.Alignment == TextAlignmentType.Center ? "ctr" : "l")}\"/>");
+                    foreach (TextRange range in paragraph.TextRanges)
+                    {
+                        xml.Append($"<a:r><a:rPr lang=\"zh-CN\" sz=\"{(int)(range.FontHeight * 100)}\" b=\"{(range.IsBold == TriState.True ? 1 : 0)}\" i=\"{(range.IsItalic == TriState.True ? 1 : 0)}\""
+                            + $" u=\"{(range.TextUnderlineType == TextUnderlineType.Dashed ? "dash" : "none")}\" strike=\"{(range.TextStrikethroughType == TextStrikethroughType.Single ? "sngStrike" : "noStrike")}\">"
+                            + (range.Fill.FillType == FillFormatType.Solid ? $"<a:solidFill>{Rgb(range.Fill.SolidColor.Color)}</a:solidFill>" : "")
+                            + (range.LatinFont == null ? "" : $"<a:latin typeface=\"{SecurityElement.Escape(range.LatinFont.FontName)}\"/>")
+                            + $"</a:rPr><a:t>{SecurityElement.Escape(range.Text)}</a:t></a:r>");
+                    }
+                    xml.Append("</a:p>");
+                }
+                xml.Append("</p:txBody>");
+            }
+            return xml.Append("</p:sp>").ToString();
         }
 
         private void SavePdf(string file)
