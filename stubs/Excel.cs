@@ -113,7 +113,7 @@ namespace Microsoft.Office.Interop.Excel
             sheet.AddPicture(filename).MoveTo(Pixels(left), Pixels(top)).WithSize(Pixels(width), Pixels(height));
         }
 
-        internal static int Pixels(double points) => (int)Math.Round(points * 96 / 72);
+        private static int Pixels(double points) => (int)Math.Round(points * 96 / 72);
     }
 
     public class Range
