@@ -145,8 +145,6 @@ namespace DXApplication2
                 BitmapData dstData = dst.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
                 byte* s = (byte*)srcData.Scan0.ToPointer();
                 byte* d = (byte*)dstData.Scan0.ToPointer();
-                byte* ss;
-                int factor = srcData.Stride;
                 int r, g, b;
                 for (int i = 0; i < h; i++)
                 {
@@ -154,19 +152,18 @@ namespace DXApplication2
                     {
                         // The first three bytes are copied to the same positions, so the colour
                         // order is kept.
-                        ss = s;
                         #region 处理每个点
-                        r = *s;
+                        b = *s;
                         g = *(s + 1);
-                        b = *(s + 2);
+                        r = *(s + 2);
                         *(d + 1) = (byte)g;
-                        *(d + 2) = (byte)b;
+                        *(d + 2) = (byte)r;
                         // Alpha becomes num only where the source alpha is nonzero. The cast wraps
                         // values outside 0–255, e.g. 300 gives 44.
                         if (s[3] != 0) {
                             *(d + 3) = (byte)num;
                         } 
-                        *(d) = (byte)r;
+                        *(d) = (byte)b;
                         #endregion
                         s += 4;
                         d += 4;
