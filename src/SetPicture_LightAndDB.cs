@@ -12,13 +12,13 @@ namespace DXApplication2
         /// <summary>
         /// 调节图片亮度
         /// </summary>
-        /// <param name="a">Bitmap对象</param>
+        /// <param name="bitmap">Bitmap对象</param>
         /// <param name="degree">亮度调整范围在-255至255之间</param>
         /// <returns>成功返回调整后的Bitmap对象，否则返回null</returns>
-        public unsafe Bitmap KiLighten(Bitmap a, int degree)
+        public unsafe Bitmap KiLighten(Bitmap bitmap, int degree)
         {
              // Works on a clone; the input bitmap is left unchanged.
-             Bitmap bmp = a.Clone(new Rectangle(0, 0, a.Width, a.Height), a.PixelFormat);
+             Bitmap bmp = bitmap.Clone(new Rectangle(0, 0, bitmap.Width, bitmap.Height), bitmap.PixelFormat);
             if (bmp == null)
             {
                 return null;
@@ -69,12 +69,12 @@ namespace DXApplication2
         /// <summary>
         /// 调整位图对比度
         /// </summary>
-        /// <param name="a">位图Image实例</param>
+        /// <param name="bitmap">位图Image实例</param>
         /// <param name="degree">对比度调整范围在-100至100之间</param>
         /// <returns>成功返回调整后Bitmap，否则返回null</returns>
-        public unsafe Bitmap KiContrast(Bitmap a, int degree)
+        public unsafe Bitmap KiContrast(Bitmap bitmap, int degree)
         {
-            Bitmap bmp = a.Clone(new Rectangle(0, 0, a.Width, a.Height), a.PixelFormat);
+            Bitmap bmp = bitmap.Clone(new Rectangle(0, 0, bitmap.Width, bitmap.Height), bitmap.PixelFormat);
             if (bmp == null)
             {
                 return null;
