@@ -115,7 +115,6 @@ namespace DXApplication2
                         Image img = (Image)imageList[i][j].Clone();
                         int img_width = imageSize[i][j].Width;
                         int img_height = imageSize[i][j].Height;
-                        float img_k = (float)img_width / (float)img_height;
                         // The picture is placed at imageSize, not at the bitmap's own pixel size.
                         RectangleF imageRec = new RectangleF(imagePoint[i][j].X, imagePoint[i][j].Y, img_width, img_height);
                         MemoryStream ms = new MemoryStream();
@@ -156,21 +155,20 @@ namespace DXApplication2
             // This bitmap only supplies the column type. The constructor throws if the file is
             // missing under the system folder.
             Image img1 = new Bitmap(Path.Combine(Application.StartupPath, "system", "变形底图.jpg"));
-            float rotation = 1f;
             #endregion
             #region 定义表头
             DataTable DT_Message = new DataTable();
             DT_Message.Columns.Add("图纸名称", typeof(string));
-            DT_Message.Columns.Add("图纸大小", new SizeF(1, 1).GetType());
+            DT_Message.Columns.Add("图纸大小", typeof(SizeF));
             DT_Message.Columns.Add("元素名称", typeof(string));
-            DT_Message.Columns.Add("元素角度", rotation.GetType());
+            DT_Message.Columns.Add("元素角度", typeof(float));
             DT_Message.Columns.Add("元素类型", typeof(string));
             DT_Message.Columns.Add("元素文本", typeof(string));
             DT_Message.Columns.Add("元素图片", img1.GetType());
-            DT_Message.Columns.Add("元素位置", new PointF(1, 1).GetType());
-            DT_Message.Columns.Add("元素尺寸", new SizeF(1, 1).GetType());
-            DT_Message.Columns.Add("元素字体", new Font("宋体", 15, FontStyle.Regular).GetType());
-            DT_Message.Columns.Add("元素颜色", new Color().GetType());
+            DT_Message.Columns.Add("元素位置", typeof(PointF));
+            DT_Message.Columns.Add("元素尺寸", typeof(SizeF));
+            DT_Message.Columns.Add("元素字体", typeof(Font));
+            DT_Message.Columns.Add("元素颜色", typeof(Color));
             img1.Dispose();
             #endregion
             #region 打开PPT
@@ -220,8 +218,7 @@ namespace DXApplication2
                                     row_img_cj["元素尺寸"] = new SizeF(oShape.Width, oShape.Height);
                                     // Text rows store the rotation unchanged, as picture rows do.
                                     row_img_cj["元素角度"] = oShape.Rotation;
-                                    Font wz_Font = new Font(oShape.TextFrame.TextRange.Font.Name, oShape.TextFrame.TextRange.Font.Size);
-                                    FontStyle fs = wz_Font.Style;
+                                    FontStyle fs = FontStyle.Regular;
                                     if (oShape.TextFrame.TextRange.Font.Bold == Microsoft.Office.Core.MsoTriState.msoTrue)
                                     {
                                         fs = fs | FontStyle.Bold;
@@ -234,7 +231,7 @@ namespace DXApplication2
                                     {
                                         fs = fs | FontStyle.Underline;
                                     }
-                                    wz_Font = new Font(oShape.TextFrame.TextRange.Font.Name, oShape.TextFrame.TextRange.Font.Size, fs);
+                                    Font wz_Font = new Font(oShape.TextFrame.TextRange.Font.Name, oShape.TextFrame.TextRange.Font.Size, fs);
                                     row_img_cj["元素字体"] = wz_Font;
                                     int k = Convert.ToInt32(oShape.TextFrame.TextRange.Font.Color.RGB);//得到RGB的十进制显示
                                     // RGB holds red in the low byte, as an OLE colour does. Alpha is
