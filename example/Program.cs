@@ -7,7 +7,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using DXApplication2;
 
-// Runs each job once on input it makes itself and prints what it wrote: Program OUTPUT_FOLDER
+// Runs each helper once on input it makes itself and prints what it wrote: Program OUTPUT_FOLDER
 public static class Program
 {
     [STAThread]
