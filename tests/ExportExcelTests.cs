@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using ClosedXML.Excel;
@@ -40,6 +41,26 @@ public class ExportExcelTests
             // Over B4, in pixels: right of column A (12 characters, 89 pixels) and below rows 1 to 3
             // (35 + 25 + 20 points), as wide as column B (15 characters) and as high as row 4 (65 points).
             Assert.Equal(new[] { 89, 107, 110, 87 }, new[] { picture.Left, picture.Top, picture.Width, picture.Height });
+        }
+    }
+
+    [Fact]
+    public void FailedSaveStillRestoresTheCulture()
+    {
+        DataTable table = new DataTable();
+        table.Columns.Add("编号");
+        table.Rows.Add("1");
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
+        try
+        {
+            // The folder is an existing file, so the save fails.
+            Assert.ThrowsAny<Exception>(() => new ExportExcel().ExportExcelFile(table, Path.Combine(Path.GetTempFileName(), "table.xlsx"), "标题", "示例"));
+            Assert.Equal("zh-CN", CultureInfo.CurrentCulture.Name);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
         }
     }
 
