@@ -104,8 +104,8 @@ namespace DXApplication2
                             paragraph.TextRanges[0].TextUnderlineType = Spire.Presentation.TextUnderlineType.None;
                         }
                         paragraph.TextRanges[0].Fill.SolidColor.Color = wz_color[i][j];
-                        // Font.Height is the font's line spacing in pixels, not its em size.
-                        paragraph.TextRanges[0].FontHeight = wz_font[i][j].Height;
+                        // FontHeight is in points, as ReadPPT reads Font.Size back.
+                        paragraph.TextRanges[0].FontHeight = wz_font[i][j].SizeInPoints;
                         paragraph.TextRanges[0].LatinFont = new Spire.Presentation.TextFont(wz_font[i][j].Name);
                         paragraph.Alignment = Spire.Presentation.TextAlignmentType.Center;
                     }
@@ -128,19 +128,19 @@ namespace DXApplication2
                 }
             }
             // Mode 0 saves both files, 1 only the presentation, 2 only the PDF; any other value
-            // saves nothing. The PDF path replaces ".pptx" in Filename, so "deck.pptx" becomes
-            // "deck.pdf"; without ".pptx" in the name the PDF is written to Filename itself.
+            // saves nothing. The PDF path swaps Filename's extension, so "deck.pptx" and
+            // "DECK.PPTX" become "deck.pdf" and "DECK.pdf".
             switch (Mode)
             {
                 case 0:
                     ppt.SaveToFile(Filename, Spire.Presentation.FileFormat.Pptx2010);
-                    ppt.SaveToFile(Filename.Replace(".pptx", ".pdf"), Spire.Presentation.FileFormat.PDF);
+                    ppt.SaveToFile(Path.ChangeExtension(Filename, ".pdf"), Spire.Presentation.FileFormat.PDF);
                     break;
                 case 1:
                     ppt.SaveToFile(Filename, Spire.Presentation.FileFormat.Pptx2010);
                     break;
                 case 2:
-                    ppt.SaveToFile(Filename.Replace(".pptx", ".pdf"), Spire.Presentation.FileFormat.PDF);
+                    ppt.SaveToFile(Path.ChangeExtension(Filename, ".pdf"), Spire.Presentation.FileFormat.PDF);
                     break;
             }
         }

@@ -17,9 +17,9 @@ public class SaveToPPTTests
 
     // Two 960 by 540 scenes, each with a red caption at (30, 40), 200 by 50, turned 30 degrees, and
     // a picture at (300, 100), 100 by 50, turned 90 degrees.
-    private static string Save(int mode, List<Image> firstPictures)
+    private static string Save(int mode, List<Image> firstPictures, string extension = ".pptx")
     {
-        string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pptx");
+        string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + extension);
         new SaveToPPT().SavePPT(mode, new List<string> { "场景一", "场景二" }, new List<SizeF> { new SizeF(960, 540), new SizeF(960, 540) },
             new List<List<Image>> { firstPictures, new List<Image> { new Bitmap(20, 10) } }, Both(new Point(300, 100)), Both(new Size(100, 50)), Both(90f),
             new List<List<string>> { new List<string> { "文字一" }, new List<string> { "文字二" } }, Both(Caption), Both(Color.Red), Both(new Point(30, 40)), Both(new Size(200, 50)), Both(30f),
@@ -46,10 +46,14 @@ public class SaveToPPTTests
         string both = Save(0, new List<Image> { new Bitmap(20, 10) });
         string pptx = Save(1, new List<Image> { new Bitmap(20, 10) });
         string pdf = Save(2, new List<Image> { new Bitmap(20, 10) });
+        string upper = Save(0, new List<Image> { new Bitmap(20, 10) }, ".PPTX");
 
         Assert.Equal(new[] { true, true, true, false, false, true },
             new[] { both, both.Replace(".pptx", ".pdf"), pptx, pptx.Replace(".pptx", ".pdf"), pdf, pdf.Replace(".pptx", ".pdf") }.Select(File.Exists));
         Assert.Equal(2, PdfReader.Open(pdf.Replace(".pptx", ".pdf"), PdfDocumentOpenMode.Import).PageCount);
+        // An upper-case extension keeps the deck and puts the PDF beside it.
+        Assert.Equal(2, PdfReader.Open(Path.ChangeExtension(upper, ".pdf"), PdfDocumentOpenMode.Import).PageCount);
+        Assert.Equal(8, Read(upper, out string failMessage).Rows.Count);
     }
 
     [Fact]
@@ -71,7 +75,7 @@ public class SaveToPPTTests
             Font font = (Font)caption["元素字体"];
             Assert.Equal(new object[] { slide == 0 ? "文字一" : "文字二", new PointF(30, 40), new SizeF(200, 50), 30f, Color.Red.ToArgb() },
                 new[] { caption["元素文本"], caption["元素位置"], caption["元素尺寸"], caption["元素角度"], ((Color)caption["元素颜色"]).ToArgb() });
-            Assert.Equal(new object[] { Caption.Name, (float)Caption.Height, Caption.Style }, new object[] { font.Name, font.Size, font.Style });
+            Assert.Equal(new object[] { Caption.Name, Caption.SizeInPoints, Caption.Style }, new object[] { font.Name, font.Size, font.Style });
             // A picture turned 90 degrees reads back with its bounding box, 50 wide and 100 high.
             SizeF box = (SizeF)picture["元素尺寸"];
             Assert.Equal(new object[] { new PointF(300, 100), 90f }, new[] { picture["元素位置"], picture["元素角度"] });
