@@ -42,16 +42,13 @@ namespace DXApplication2
                         //处理指定位置像素的亮度
                         for (int i = 0; i < 3; ++i)
                         {
-                            // Zero bytes are skipped, so black channels stay as they are, e.g.
-                            // with degree 40, 200 becomes 240 and 230 becomes 255.
-                            if (p[i] != 0)
-                            {
-                                pix = p[i] + degree;
-                                if (degree < 0)
-                                    p[i] = (byte)Math.Max(0, pix);
-                                if (degree > 0)
-                                    p[i] = (byte)Math.Min(255, pix);
-                            }
+                            // Every colour byte moves by degree, e.g. with degree 40, 0 becomes
+                            // 40, 200 becomes 240 and 230 becomes 255.
+                            pix = p[i] + degree;
+                            if (degree < 0)
+                                p[i] = (byte)Math.Max(0, pix);
+                            if (degree > 0)
+                                p[i] = (byte)Math.Min(255, pix);
                         }
                         p += 4;
                     }
@@ -92,7 +89,7 @@ namespace DXApplication2
                 double pixel = 0;
                 // The factor is ((100 + degree) / 100)². For degree 50 it is 2.25, so byte 200
                 // maps to about 290 and is clamped to 255, and byte 100 maps to 65. For degree
-                // -100 every nonzero colour byte becomes 127.
+                // -100 every colour byte becomes 127.
                 double contrast = (100 + degree) / 100.0;
                 contrast *= contrast;
                 int width = bmp.Width;
@@ -106,15 +103,11 @@ namespace DXApplication2
                     {
                         for (int i = 0; i < 3; ++i)
                         {
-                            // As in KiLighten, only the colour bytes change and zero bytes are
-                            // left as they are.
-                            if (p[i] != 0)
-                            {
-                                pixel = ((p[i] / 255.0 - 0.5) * contrast + 0.5) * 255;
-                                if (pixel < 0) pixel = 0;
-                                if (pixel > 255) pixel = 255;
-                                p[i] = (byte)pixel;
-                            }
+                            // As in KiLighten, only the colour bytes change.
+                            pixel = ((p[i] / 255.0 - 0.5) * contrast + 0.5) * 255;
+                            if (pixel < 0) pixel = 0;
+                            if (pixel > 255) pixel = 255;
+                            p[i] = (byte)pixel;
                         }
                         p += 4;
                     }
@@ -200,6 +193,7 @@ namespace DXApplication2
                 imageAttributes.SetGamma(val, System.Drawing.Imaging.ColorAdjustType.Bitmap);
                 g.DrawImage(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height), 0, 0, bmp.Width, bmp.Height, GraphicsUnit.Pixel, imageAttributes);
                 g.Dispose();
+                imageAttributes.Dispose();
                 return resultBitmap;
             }
             catch(Exception ex)

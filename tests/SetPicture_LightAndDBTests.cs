@@ -18,23 +18,23 @@ public class SetPicture_LightAndDBTests
     }
 
     [Fact]
-    public void LightenShiftsNonzeroColourBytesWithinBoundsAndKeepsAlpha()
+    public void LightenShiftsColourBytesWithinBoundsAndKeepsAlpha()
     {
         Bitmap source = Picture(Color.FromArgb(200, 100, 0, 230));
 
-        Assert.Equal(Color.FromArgb(200, 140, 0, 255), adjust.KiLighten(source, 40).GetPixel(0, 0));
+        Assert.Equal(Color.FromArgb(200, 140, 40, 255), adjust.KiLighten(source, 40).GetPixel(0, 0));
         // The degree is held to -255, so every colour byte drops to 0.
         Assert.Equal(Color.FromArgb(200, 0, 0, 0), adjust.KiLighten(source, -400).GetPixel(0, 0));
         Assert.Equal(Color.FromArgb(200, 100, 0, 230), source.GetPixel(0, 0));
     }
 
     [Fact]
-    public void ContrastSpreadsNonzeroColourBytesAroundTheMiddleAndKeepsAlpha()
+    public void ContrastSpreadsColourBytesAroundTheMiddleAndKeepsAlpha()
     {
         Bitmap source = Picture(Color.FromArgb(255, 200, 0, 100));
 
         Assert.Equal(Color.FromArgb(255, 255, 0, 65), adjust.KiContrast(source, 50).GetPixel(0, 0));
-        Assert.Equal(Color.FromArgb(255, 127, 0, 127), adjust.KiContrast(source, -100).GetPixel(0, 0));
+        Assert.Equal(Color.FromArgb(255, 127, 127, 127), adjust.KiContrast(source, -100).GetPixel(0, 0));
     }
 
     [Fact]
